@@ -239,7 +239,7 @@ public class GooglePlayGame : MonoBehaviourSingleton<GooglePlayGame>
     /// <summary>
     /// Skipped without retry when not signed in; a failed report is not logged.
     /// </summary>
-    public void SendBoardScore(int score)
+    public void SendBoardScore(long score)
     {
         if (useGooglePlayGame == false)
             return;

@@ -1,0 +1,16 @@
+namespace DataDefine
+{
+    public enum UserRecordType
+    {
+        GameScore,
+        ComboCount,
+    }
+}
+
+namespace boltFrame
+{
+}
+
+namespace ConfigDefine
+{
+}

@@ -1,0 +1,17 @@
+/// <summary>
+/// A plain class whose static instance is made on first use and kept for the whole run.
+/// </summary>
+public class Singleton<T> where T : class, new()
+{
+    private static T _instance;
+
+    public static T instance
+    {
+        get
+        {
+            if (_instance == null)
+                _instance = new T();
+            return _instance;
+        }
+    }
+}
