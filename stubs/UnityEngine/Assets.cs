@@ -140,6 +140,7 @@ namespace UnityEngine
 
     public class Collider : Component
     {
+        public bool isTrigger;
     }
 
     public class Collision
