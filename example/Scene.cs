@@ -174,20 +174,27 @@ public class Scene
         {
             float contact = ring.transform.position.y + ContactHeight;
             GameObject block = before > contact && after <= contact ? BlockUnder(ring) : null;
-            if (block == null)
-                continue;
-            contacts.Add(block.tag);
-            ninja.SendMessage("OnTriggerEnter", block.GetComponent<Collider>());
-            if (block.GetComponent<Collider>().isTrigger == false)
-                character.gameObject.SendMessage("OnCollisionEnter", new Collision(block));
-            if (ninja.GetComponent<Animation>().clip == jumpClip)
-                jumpEndAt = Time.time + JumpClipLength;
+            if (block != null)
+                Contact(block);
         }
         if (jumpEndAt > 0f && Time.time >= jumpEndAt)
         {
             jumpEndAt = -1f;
             ninja.SendMessage("JumpEnd");
         }
+    }
+
+    /// <summary>
+    /// The block meets the ninja's trigger and, when it is solid, the character's body.
+    /// </summary>
+    public void Contact(GameObject block)
+    {
+        contacts.Add(block.tag);
+        ninja.SendMessage("OnTriggerEnter", block.GetComponent<Collider>());
+        if (block.GetComponent<Collider>().isTrigger == false)
+            character.gameObject.SendMessage("OnCollisionEnter", new Collision(block));
+        if (ninja.GetComponent<Animation>().clip == jumpClip)
+            jumpEndAt = Time.time + JumpClipLength;
     }
 
     public void RunUntil(Func<bool> done, string what)

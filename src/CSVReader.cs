@@ -26,7 +26,7 @@ public class CSVReader : Immortal<CSVReader>
             Dictionary<string, object> row = new Dictionary<string, object>();
             for (int j = 0; j < header.Length; j++)
             {
-                row[header[j]] = j < cells.Length ? cells[j] : "";
+                row[header[j]] = cells[j];
             }
             rows.Add(row);
         }

@@ -1,6 +1,6 @@
 // Stand-in for the Play Games sign-in and leaderboard service: no account and no server. Activated,
-// it signs the player in (unless the host has set refuseSignIn), keeps the scores reported to each
-// board and loads the achievements it holds, none at first.
+// it signs the player in on the next frame (unless the host has set refuseSignIn), keeps the scores
+// reported to each board and loads the achievements it holds, none at first.
 using System;
 using System.Collections.Generic;
 using GooglePlayGames.BasicApi;
@@ -64,10 +64,16 @@ namespace GooglePlayGames
 
         public Texture2D image { get; } = new Texture2D();
 
+        /// <summary>
+        /// Answers on the next frame, as the service does.
+        /// </summary>
         public void Authenticate(Action<bool, string> callback)
         {
-            authenticated = !refuseSignIn;
-            callback(authenticated, authenticated ? "signed in" : "sign-in refused");
+            Engine.Later(() =>
+            {
+                authenticated = !refuseSignIn;
+                callback(authenticated, authenticated ? "signed in" : "sign-in refused");
+            });
         }
 
         public void SignOut()

@@ -30,3 +30,27 @@ public class TableTests
         Assert.Equal(3, table.BlockList[1].Count);
     }
 }
+
+public class TableRuleTests
+{
+    [Fact]
+    public void AnUnknownStageHasNoInfoAndAMovingCellSwingsItsBlock()
+    {
+        TableManager table = new TableManager();
+        table.LoadGameTable(() => { });
+
+        Assert.Null(table.GetStageInfo(3));
+        Assert.Null(table.GetTestStageBlockList(3));
+        Assert.Equal(6, table.GetStageBlockList(table.GetStageInfo(2)).Count);
+        StageBlockInfo cell = table.GetTestStageBlockList(2)[1].blockInfo[0];
+        Assert.Equal(new[] { 0, 60, 30 }, new[] { cell.moveMin, cell.moveMax, cell.speed });
+        Assert.True(cell.move);
+
+        Engine.Clear();
+        CylinderInfo block = new GameObject("Block").AddComponent<CylinderInfo>();
+        block.SetMoveInfo(cell.moveMin, cell.moveMax, cell.speed);
+        for (int i = 0; i < 150; i++)
+            Engine.Frame(1f / 60f);
+        Assert.Equal(45f, Helpers.Yaw(block.transform.rotation), 0);
+    }
+}
