@@ -5,6 +5,13 @@ using UnityEngine;
 
 static class Helpers
 {
+    public static Scene Started()
+    {
+        Scene scene = Scene.Load();
+        scene.Frame();
+        return scene;
+    }
+
     public static GameObject BlockOf(GameObject ring, string tag)
     {
         return Enumerable.Range(0, ring.transform.childCount).Select(i => ring.transform.GetChild(i).gameObject).First(b => b.tag == tag);

@@ -7,13 +7,6 @@ using static Helpers;
 
 public class PlayTests
 {
-    static Scene Started()
-    {
-        Scene scene = Scene.Load();
-        scene.Frame();
-        return scene;
-    }
-
     [Fact]
     public void RingsAboveThePlayerBreakOneAFrameAndScore()
     {
@@ -81,6 +74,12 @@ public class PlayTests
         scene.Frame();
         Assert.True(scene.character.transform.position.y > y);
         Assert.True(scene.game.IsPlaying);
+
+        // The jump clip's end stops the rise.
+        scene.ninja.SendMessage("JumpEnd");
+        y = scene.character.transform.position.y;
+        scene.Frame();
+        Assert.True(scene.character.transform.position.y < y);
     }
 
     [Fact]

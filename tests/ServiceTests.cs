@@ -6,13 +6,6 @@ using static Helpers;
 
 public class ServiceTests
 {
-    static Scene Started()
-    {
-        Scene scene = Scene.Load();
-        scene.Frame();
-        return scene;
-    }
-
     [Fact]
     public void InitialisingPlayGamesSignsInASecondLater()
     {
