@@ -96,10 +96,10 @@ public class Scene
     /// </summary>
     public static void Set(object target, string field, object value)
     {
-        Type type = target.GetType();
-        while (type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null)
-            type = type.BaseType;
-        type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        FieldInfo info = null;
+        for (Type type = target.GetType(); info == null; type = type.BaseType)
+            info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        info.SetValue(target, value);
     }
 
     static StageManager.StageColorInfo Palette(Color normal, Color pillar)
@@ -217,7 +217,7 @@ public class Scene
         for (int i = 0; i < ring.transform.childCount; i++)
         {
             GameObject block = ring.transform.GetChild(i).gameObject;
-            if (Angle(at - Yaw(block.transform.rotation * new Vector3(0f, 1f, 0f))) < 30f)
+            if (Angle(at - SlotYaw(block.transform.rotation)) < 30f)
                 return block;
         }
         return null;
@@ -229,19 +229,19 @@ public class Scene
     /// </summary>
     public void Steer(GameObject ring, string tag)
     {
-        float slot0 = Yaw(ring.transform.rotation * Quaternion.Euler(-90f, 0f, 0f) * new Vector3(0f, 1f, 0f));
+        float slot0 = SlotYaw(ring.transform.rotation * Quaternion.Euler(-90f, 0f, 0f));
         for (int i = 0; i < 12; i++)
         {
             GameObject block = null;
             for (int k = 0; k < ring.transform.childCount; k++)
             {
                 GameObject child = ring.transform.GetChild(k).gameObject;
-                if (Math.Abs(Angle(Yaw(child.transform.rotation * new Vector3(0f, 1f, 0f)) - slot0 - 30f * i + 180f) - 180f) < 1f)
+                if (Math.Abs(Turn(SlotYaw(child.transform.rotation) - slot0 - 30f * i)) < 1f)
                     block = child;
             }
             if (block == null ? tag == null : block.tag == tag)
             {
-                float turn = Angle(Yaw(character.transform.position - ring.transform.position) - slot0 - 30f * i - 15f + 180f) - 180f;
+                float turn = Turn(Yaw(character.transform.position - ring.transform.position) - slot0 - 30f * i - 15f);
                 Drag(-turn * PixelsPerDegree);
                 return;
             }
@@ -265,8 +265,24 @@ public class Scene
         return Angle(MathF.Atan2(direction.x, direction.z) * 180f / MathF.PI);
     }
 
+    /// <summary>
+    /// A block's slot starts at the yaw of the block's up axis.
+    /// </summary>
+    static float SlotYaw(Quaternion rotation)
+    {
+        return Yaw(rotation * new Vector3(0f, 1f, 0f));
+    }
+
     static float Angle(float degrees)
     {
         return ((degrees % 360f) + 360f) % 360f;
+    }
+
+    /// <summary>
+    /// The same angle between -180 and 180 degrees.
+    /// </summary>
+    static float Turn(float degrees)
+    {
+        return Angle(degrees + 180f) - 180f;
     }
 }
