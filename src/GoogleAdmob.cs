@@ -165,6 +165,7 @@ public class GoogleAdmob : MonoBehaviourSingleton<GoogleAdmob>
         }
         else
         {
+            interstitial.Destroy();
             RequestInterstitial();
         }
     }

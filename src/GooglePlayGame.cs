@@ -134,15 +134,11 @@ public class GooglePlayGame : MonoBehaviourSingleton<GooglePlayGame>
         }
         else
         {
+            // The first sign-in attempt is the sign-in asked for; a refused one is tried once more.
             InitializeGPGS((bool result) =>
             {
-                if (Social.localUser.authenticated)
-                {
-                    PlayGamesPlatform activeInstance = (PlayGamesPlatform)Social.Active;
-                    activeInstance.SignOut();
-                    bLogin = false;
-                }
-                else
+                ClearCallback();
+                if (Social.localUser.authenticated == false)
                 {
                     Social.localUser.Authenticate(LoginCallBackGPGS);
                 }
@@ -188,9 +184,10 @@ public class GooglePlayGame : MonoBehaviourSingleton<GooglePlayGame>
         else
         {
             // Runs once the first sign-in attempt has reported; the leaderboard opens only if it
-            // succeeded.
+            // succeeded, and a refused sign-in is tried once more.
             InitializeGPGS((bool result) =>
             {
+                ClearCallback();
                 if (Social.localUser.authenticated)
                 {
                     Social.ShowLeaderboardUI();

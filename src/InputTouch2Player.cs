@@ -38,6 +38,8 @@ public class InputTouch2Player : InputCore
     {
         // Each touch is handled on its own. A finger dragged across the split switches from touch
         // 1 to touch 2 events partway.
+        if (position.Length < Input.touchCount)
+            System.Array.Resize(ref position, Input.touchCount);
         for (int i = 0; i < Input.touchCount; ++i)
         {
             Touch touch = Input.GetTouch(i);

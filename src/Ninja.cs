@@ -65,6 +65,7 @@ public class Ninja : MonoBehaviour {
 				die.GetComponent<Effect>().StartPlay(true);
 				if (comboEffect != null) {
 					MonoBehaviourSingleton<EffectManager>.instance.ReturnEffect(comboEffect);
+					comboEffect = null;
 				}
 				MonoBehaviourSingleton<SoundManager>.instance.PlayerSND(SoundManager.EffectSoundType.gamefail);
 			} else {
@@ -79,6 +80,7 @@ public class Ninja : MonoBehaviour {
 				effect.GetComponent<Effect>().StartPlay(true);
 				if (comboEffect != null) {
 					MonoBehaviourSingleton<EffectManager>.instance.ReturnEffect(comboEffect);
+					comboEffect = null;
 				}
 				MonoBehaviourSingleton<SoundManager>.instance.PlayerSND(SoundManager.EffectSoundType.landing);
 				runAni = true;
@@ -102,6 +104,7 @@ public class Ninja : MonoBehaviour {
 		GetComponent<Animation>().Play();
 		if (comboEffect != null) {
 			MonoBehaviourSingleton<EffectManager>.instance.ReturnEffect(comboEffect);
+			comboEffect = null;
 		}
 		MonoBehaviourSingleton<SoundManager>.instance.PlayerSND(SoundManager.EffectSoundType.gamesuccess);
 	}
@@ -124,6 +127,7 @@ public class Ninja : MonoBehaviour {
 						die.GetComponent<Effect>().StartPlay(true);
 						if (comboEffect != null) {
 							MonoBehaviourSingleton<EffectManager>.instance.ReturnEffect(comboEffect);
+							comboEffect = null;
 						}
 					} else {
 						character.OnJump();

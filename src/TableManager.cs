@@ -269,13 +269,12 @@ public class TableManager : Singleton<TableManager>
                     
                     
                         StageInfo info = list[UnityEngine.Random.Range(0, list.Count)];
-                        // The picked entry is the table's own instance, so a repeated pick shares
-                        // this rotation value.
+                        // A copy of the table's entry, so a repeated pick keeps its own rotation.
+                        info = new StageInfo { Idx = info.Idx, blockInfo = info.blockInfo };
                         info.Rotate = UnityEngine.Random.Range(0f, 360f);
                         
-                        // The upper bound is excluded, so inserts never go past the current last
-                        // entry. The first pick always stays last.
-                        findResult.Insert(UnityEngine.Random.Range(0, findResult.Count), info);
+                        // The upper bound is excluded, so Count + 1 lets an insert go at the end.
+                        findResult.Insert(UnityEngine.Random.Range(0, findResult.Count + 1), info);
                     
                     
                 }

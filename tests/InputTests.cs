@@ -52,6 +52,10 @@ public class InputTests
         Assert.Equal(new[] { "game1 eTouch2Down", "game2 eTouch2Down" }, heard);
 
         heard.Clear();
+        Touches(At(100f, 500f, TouchPhase.Stationary), At(900f, 500f, TouchPhase.Stationary), At(200f, 500f, TouchPhase.Began));
+        Assert.Equal(new[] { "game1 eTouch1Down", "game2 eTouch1Down" }, heard);
+
+        heard.Clear();
         input.SetEnable = false;
         Touches(At(950f, 500f, TouchPhase.Moved));
         Assert.Empty(heard);

@@ -59,6 +59,25 @@ public class ServiceTests
     }
 
     [Fact]
+    public void BeforeInitialisingLoginoutStaysSignedInAndARefusedLeaderboardAsksOnceMore()
+    {
+        Scene scene = Started();
+        GooglePlayGame.instance.Loginout();
+        Frames(scene, 70);
+        Assert.True(GooglePlayGame.instance.bLogin);
+
+        scene = Started();
+        PlayGamesPlatform.refuseSignIn = true;
+        GooglePlayGame.instance.ShowLeaderBoard();
+        Frames(scene, 70);
+        PlayGamesPlatform.refuseSignIn = false;
+        GooglePlayGame.instance.Loginout();
+        Frames(scene, 2);
+        Assert.True(GooglePlayGame.instance.bLogin);
+        Assert.Equal(0, PlayGamesPlatform.Instance.leaderboardShown);
+    }
+
+    [Fact]
     public void TheBannerShowsOnceLoadedAndInterstitialsAreRequestedAgain()
     {
         Scene scene = Started();
