@@ -41,7 +41,6 @@ public class InputTouch : InputCore
         {
             case TouchPhase.Began:
                 {
-                    touch = Input.GetTouch(0);
                     Vector2 pos = touch.position;
 
                     InputManagerBase.InputInfo info;
@@ -56,7 +55,6 @@ public class InputTouch : InputCore
                 break;
             case TouchPhase.Moved:
                 {
-                    touch = Input.GetTouch(0);
                     Vector2 pos = touch.position;
 
                     InputManagerBase.InputInfo info;
@@ -72,7 +70,6 @@ public class InputTouch : InputCore
                 break;
             case TouchPhase.Ended:
                 {
-                    touch = Input.GetTouch(0);
                     Vector2 pos = touch.position;
 
                     InputManagerBase.InputInfo info;

@@ -49,7 +49,6 @@ public class InputTouch2Player : InputCore
             {
                 case TouchPhase.Began:
                     {
-                        touch = Input.GetTouch(i);
                         Vector2 pos = touch.position;
 
                         InputManagerBase.InputInfo info;
@@ -84,7 +83,6 @@ public class InputTouch2Player : InputCore
                     break;
                 case TouchPhase.Moved:
                     {
-                        touch = Input.GetTouch(i);
                         Vector2 pos = touch.position;
 
                         InputManagerBase.InputInfo info;
@@ -119,7 +117,6 @@ public class InputTouch2Player : InputCore
                     break;
                 case TouchPhase.Ended:
                     {
-                        touch = Input.GetTouch(i);
                         Vector2 pos = touch.position;
 
                         InputManagerBase.InputInfo info;

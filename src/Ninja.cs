@@ -33,7 +33,6 @@ public class Ninja : MonoBehaviour {
 
 	public void SetCharacter(Character character){
 		this.character = character;
-		int tmp = GetComponent<Animation>().GetClipCount();
 		// A second call appends the states again; indices 0 to 2 still point at the first set.
 		foreach(AnimationState animState in GetComponent<Animation>()){
 			animList.Add(animState);

@@ -45,10 +45,9 @@ public class RopeCreator : MonoBehaviourSingleton<RopeCreator>
                 checkBlockIdx--;
 
                 SoundManager.instance.PlayerSND(SoundManager.EffectSoundType.blockdestroy);
-                int q = GetProgress();
                 // GetProgress gives the percent of rings still standing, so this shows the percent
-                // passed. With 15 of 20 left, q is 75 and 25 is shown.
-                UIManager.instance.SetStageProgress(100-q);
+                // passed. With 15 of 20 left, GetProgress gives 75 and 25 is shown.
+                UIManager.instance.SetStageProgress(100 - GetProgress());
 
                 ScoreManager.instance.ScoreAdd();
 
@@ -154,8 +153,7 @@ public class RopeCreator : MonoBehaviourSingleton<RopeCreator>
                 cylinder.transform.parent = obstacle.transform;
                 cylinder.transform.localPosition = Vector3.zero;
                 cylinder.transform.localRotation = Quaternion.Euler(-90f, rot, 0f);
-                Vector3 scale = new Vector3(prefab.transform.localScale.x, prefab.transform.localScale.y, prefab.transform.localScale.z );
-                cylinder.transform.localScale = scale;
+                cylinder.transform.localScale = prefab.transform.localScale;
 
                 if (finish == false)
                 {
@@ -251,7 +249,7 @@ public class RopeCreator : MonoBehaviourSingleton<RopeCreator>
     /// </summary>
     public int GetProgress()
     {
-        return (int)(((float)RopesAll.Count / (float)totalCylinderLength)*100);
+        return (int)(((float)RopesAll.Count / totalCylinderLength)*100);
     }
 
     /// <summary>

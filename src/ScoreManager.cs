@@ -63,7 +63,7 @@ public class ScoreManager : MonoBehaviourSingleton<ScoreManager>
         if (Singleton<UserDataManager>.instance.maxScore < totalScore)
         {
             UIManager.instance.SetHighScore(totalScore, true);
-            GooglePlayGame.instance.SendBoardScore((long)totalScore);
+            GooglePlayGame.instance.SendBoardScore(totalScore);
 
             
         }

@@ -89,11 +89,6 @@ namespace UnityEngine
             states = null;
         }
 
-        public int GetClipCount()
-        {
-            return clips.Count;
-        }
-
         public IEnumerator GetEnumerator()
         {
             if (states == null)
