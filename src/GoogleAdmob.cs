@@ -138,13 +138,13 @@ public class GoogleAdmob : MonoBehaviourSingleton<GoogleAdmob>
         interstitial = new InterstitialAd(adUnitId);
 
         // Called when an ad request has successfully loaded.
-        interstitial.OnAdLoaded += HandleAdLoaded2;
+        interstitial.OnAdLoaded += HandleInterstitialLoaded;
         // Called when an ad request failed to load.
-        interstitial.OnAdFailedToLoad += HandleAdFailedToLoad2;
+        interstitial.OnAdFailedToLoad += HandleInterstitialFailedToLoad;
         // Called when an ad is shown.
-        interstitial.OnAdOpening += HandleAdOpened2;
+        interstitial.OnAdOpening += HandleInterstitialOpened;
         // Called when the ad is closed.
-        interstitial.OnAdClosed += HandleAdClosing2;
+        interstitial.OnAdClosed += HandleInterstitialClosing;
         // Called when the ad click caused the user to leave the application.
         interstitial.OnAdLeavingApplication += OnAdLeavingApplication;
 
@@ -170,18 +170,18 @@ public class GoogleAdmob : MonoBehaviourSingleton<GoogleAdmob>
         }
     }
 
-    public void HandleAdLoaded2(object sender, EventArgs args)
+    public void HandleInterstitialLoaded(object sender, EventArgs args)
     {
         Debug.Log("////////////////1");
     }
 
-    public void HandleAdFailedToLoad2(object sender, AdFailedToLoadEventArgs args)
+    public void HandleInterstitialFailedToLoad(object sender, AdFailedToLoadEventArgs args)
     {
         Debug.Log("////////////////2 HandleFailedToReceiveAd event received with message: "
                             + args.Message);
     }
 
-    public void HandleAdOpened2(object sender, EventArgs args)
+    public void HandleInterstitialOpened(object sender, EventArgs args)
     {
         Debug.Log("////////////////3");
     }
@@ -190,14 +190,14 @@ public class GoogleAdmob : MonoBehaviourSingleton<GoogleAdmob>
     /// A shown interstitial cannot be shown again, so it is destroyed and a fresh one is requested
     /// for the next ShowInterstitial.
     /// </summary>
-    public void HandleAdClosing2(object sender, EventArgs args)
+    public void HandleInterstitialClosing(object sender, EventArgs args)
     {
         Debug.Log("////////////////4");
         interstitial.Destroy();
         RequestInterstitial();
     }
 
-    public void OnAdLeavingApplication2(object sender, EventArgs args)
+    public void OnInterstitialLeavingApplication(object sender, EventArgs args)
     {
         Debug.Log("////////////////5");
     }
