@@ -257,15 +257,15 @@ public class TableManager : Singleton<TableManager>
     /// DiffcultyList[i] is the number of rings drawn from difficulty i + 1. Picks are random with
     /// repeats, and each gets a random rotation and position.
     /// </summary>
-    public List<StageInfo> GetStageBlockList(StageListInfo StageInfo)
+    public List<StageInfo> GetStageBlockList(StageListInfo stageListInfo)
     {
         findResult.Clear();
-        for(int i =0; i < StageInfo.DiffcultyList.Length; i ++)
+        for(int i =0; i < stageListInfo.DiffcultyList.Length; i ++)
         {
-            if (StageInfo.DiffcultyList[i] > 0 && BlockList.ContainsKey(i+1))
+            if (stageListInfo.DiffcultyList[i] > 0 && BlockList.ContainsKey(i+1))
             {
                 List<StageInfo> list = BlockList[i + 1];
-                for (int j = 0; j < StageInfo.DiffcultyList[i]; j++) {
+                for (int j = 0; j < stageListInfo.DiffcultyList[i]; j++) {
                     
                     
                         StageInfo info = list[UnityEngine.Random.Range(0, list.Count)];
